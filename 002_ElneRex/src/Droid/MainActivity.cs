@@ -8,7 +8,6 @@ using Firebase.Iid;
 using System;
 using Firebase.Messaging;
 using Android.Widget;
-using Android.Media;
 using Android.Graphics;
 using Xamarin.Forms;
 using System.Threading.Tasks;
@@ -18,9 +17,11 @@ using Android;
 using Android.Provider;
 using System.Collections.Generic;
 using ElneRex.Services;
-using ElneRex.ApiResponses;
-using ElneRex.Duplex.Models;
+using static ElneRex.ApiResponses;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
+
+[assembly: Dependency(typeof(AppService))]
+[assembly: Dependency(typeof(AndroidDevice))]
 
 namespace ElneRex.Droid
 {
@@ -28,7 +29,7 @@ namespace ElneRex.Droid
     /// Handling ScreenSize and Orientation here keeps the activity from being recreated on
     /// rotation; OnConfigurationChanged runs instead.
     /// </summary>
-    [Activity(ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation)]
+    [Activity(MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.Orientation)]
     public class MainActivity : FormsApplicationActivity
     {
         public static Android.Content.Context AppContext;
@@ -208,6 +209,9 @@ namespace ElneRex.Droid
         {
             base.OnMessageReceived(message);
             var map = message.Data;
+            // MainActivity reports the message as seen on its next start.
+            objMySharedPreferences.SaveStringData("Notificationreceived", "true");
+            objMySharedPreferences.SaveStringData("Messageid", message.MessageId);
             // GetNotification returns null for data-only messages, so this throws unless the
             // message carries a notification payload.
             SendNotificatios(message.GetNotification().Body, message.GetNotification().Title);

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Android.Runtime;
-using Android.Util;
 using Firebase;
 
 namespace ElneRex.Droid

@@ -2,12 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using ElneRex.Duplex.Models;
 using RestSharp;
 using System.Net;
 using System.Linq;
 using System.Web;
-using ElneRex.ApiResponses;
+using static ElneRex.ApiResponses;
 
 namespace ElneRex.Services
 {    

@@ -12,6 +12,8 @@ using SatelliteMenu;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(ElneRex.WebWrapper), typeof(SatelliteRenderer))]
+
 namespace ElneRex.iOS.Renderers
 {
     /// <summary>
