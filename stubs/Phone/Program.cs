@@ -11,13 +11,14 @@ Print();
 Console.WriteLine("commands: tap N, push TITLE|BODY, open, rotate, back, launch, quit");
 for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";)
 {
-    var (command, argument) = line.Contains(' ') ? (line[..line.IndexOf(' ')], line[(line.IndexOf(' ') + 1)..]) : (line, "");
+    var words = line.Split(' ', 2);
+    var argument = words.ElementAtOrDefault(1) ?? "";
     try
     {
-        switch (command)
+        switch (words[0])
         {
             case "tap": phone.Tap(int.Parse(argument)); break;
-            case "push": phone.Push(argument.Split('|')[0], argument.Split('|').ElementAtOrDefault(1)); break;
+            case "push": var text = argument.Split('|', 2); phone.Push(text[0], text.ElementAtOrDefault(1)); break;
             case "open": phone.Open(); break;
             case "rotate": phone.Rotate(); break;
             case "back": phone.Back(); break;

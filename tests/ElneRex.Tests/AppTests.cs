@@ -56,16 +56,18 @@ namespace ElneRex.Tests
         }
 
         [Fact]
-        public void SiteMenuBecomesTheLinksAndFallsBackWithoutHeader()
+        public void SiteMenuBecomesTheLinksWithTheirImagesAndFallsBackWithoutHeader()
         {
             var server = new SliceStreetServer();
             using (Serve(server))
             {
-                Start();
+                var phone = Start();
                 var links = App.WebWrapper1.MenuLinks;
                 Assert.Equal(new[] { 1, 2, 3, 4 }, links.Select(m => m.sort));
                 Assert.Equal("https://www.slicestreet.example/stores" + App.defaultQueryString, links[0].Url);
                 Assert.Equal(new[] { "gps", "pizza", "cart", "deals" }, links.Select(m => m.imageName));
+                var button = phone.Activity.ContentViews.OfType<SatelliteMenu.SatelliteMenuButton>().Single();
+                Assert.Equal(new[] { "gogologo", "cart", "pizza", "gps" }, button.Items.Select(i => phone.ResourceName(i.ImgResourceId)));
             }
             using (Serve(server, null))
             {
@@ -83,17 +85,6 @@ namespace ElneRex.Tests
             Assert.Equal(new[] { "5 logout", "4 cart", "2 pizza", "1 login" }, button.Items.Select(i => $"{i.Tag} {phone.ResourceName(i.ImgResourceId)}"));
             phone.Tap(2);
             Assert.Equal("https://www.slicestreet.example/menu" + App.defaultQueryString, WebViewUrl);
-        }
-
-        [Fact]
-        public void SatelliteImagesFollowTheServedIcons()
-        {
-            using (Serve(new SliceStreetServer()))
-            {
-                var phone = Start();
-                var button = phone.Activity.ContentViews.OfType<SatelliteMenu.SatelliteMenuButton>().Single();
-                Assert.Equal(new[] { "gogologo", "cart", "pizza", "gps" }, button.Items.Select(i => phone.ResourceName(i.ImgResourceId)));
-            }
         }
 
         [Fact]
