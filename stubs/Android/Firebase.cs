@@ -68,15 +68,19 @@ namespace Firebase.Messaging
 
     public class RemoteMessage
     {
-        public RemoteMessage(string messageId, System.Collections.Generic.IDictionary<string, string> data)
+        public RemoteMessage(string messageId, System.Collections.Generic.IDictionary<string, string> data, Notification notification)
         {
             MessageId = messageId;
             Data = data;
+            this.notification = notification;
         }
+
+        readonly Notification notification;
 
         public string MessageId { get; }
         public System.Collections.Generic.IDictionary<string, string> Data { get; }
-        public Notification GetNotification() => new Notification(Data["title"], Data["body"]);
+        /// <summary>The notification payload; null for a message that carries data alone.</summary>
+        public Notification GetNotification() => notification;
 
         public class Notification
         {

@@ -8,7 +8,7 @@ using Xamarin.Forms;
 var phone = new Phone(typeof(ElneRex.Droid.MainActivity).Assembly, args.Contains("--tablet"));
 phone.Launch();
 Print();
-Console.WriteLine("commands: tap N, push TITLE|BODY, open, rotate, back, launch, quit");
+Console.WriteLine("commands: tap N, push TITLE|BODY, data KEY=VALUE ..., open, rotate, back, launch, quit");
 for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";)
 {
     var words = line.Split(' ', 2);
@@ -19,6 +19,7 @@ for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";
         {
             case "tap": phone.Tap(int.Parse(argument)); break;
             case "push": var text = argument.Split('|', 2); phone.Push(text[0], text.ElementAtOrDefault(1)); break;
+            case "data": phone.Push(argument.Split(' ').Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p.ElementAtOrDefault(1) ?? "")); break;
             case "open": phone.Open(); break;
             case "rotate": phone.Rotate(); break;
             case "back": phone.Back(); break;

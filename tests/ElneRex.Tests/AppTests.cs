@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Acr.DeviceInfo;
@@ -104,6 +105,10 @@ namespace ElneRex.Tests
                 Until(() => server.Users.ContainsKey(phone.AndroidId));
                 Assert.Equal(token, server.Users[phone.AndroidId]["Token"]);
                 Assert.Equal(token, phone.Preferences["Tokken"]);
+
+                // A body that is not JSON (here the site's page) faults the request's task.
+                var page = App.Api.SendApiRequestAsync<ApiResponses.SendTokenResponse>("", null, "GET");
+                Assert.ThrowsAny<Exception>(() => page.Wait(20000));
             }
         }
 
@@ -130,6 +135,9 @@ namespace ElneRex.Tests
                 Until(() => server.Users.ContainsKey(phone.AndroidId));
                 Thread.Sleep(500);
                 Assert.Single(server.Reports);
+
+                phone.Push(new Dictionary<string, string> { { "order", "42" } });
+                Assert.Empty(phone.NotificationManager.Shown);
             }
         }
 

@@ -212,9 +212,11 @@ namespace ElneRex.Droid
             // MainActivity reports the message as seen on its next start.
             objMySharedPreferences.SaveStringData("Notificationreceived", "true");
             objMySharedPreferences.SaveStringData("Messageid", message.MessageId);
-            // GetNotification returns null for data-only messages, so this throws unless the
-            // message carries a notification payload.
-            SendNotificatios(message.GetNotification().Body, message.GetNotification().Title);
+            // GetNotification returns null for data-only messages, which show no notification.
+            if (message.GetNotification() != null)
+            {
+                SendNotificatios(message.GetNotification().Body, message.GetNotification().Title);
+            }
         }
 
         public void SendNotificatios(string body, string Header)

@@ -51,17 +51,23 @@ namespace ElneRex.Services
                 foreach (KeyValuePair<string, object> item in body)
                 {
                     // Values are sent as their ToString text, so a DateTime goes in the current
-                    // culture's format and a null value throws here.
-                    restRequest.AddParameter(item.Key, item.Value.ToString());
+                    // culture's format and a null value goes empty.
+                    restRequest.AddParameter(item.Key, item.Value?.ToString());
                 }
             }
 
             restClient.ExecuteAsync<T>(restRequest, response =>
             {
-                // The body is deserialized directly from response.Content; an empty or non-JSON
-                // body, or a thrown deserializer, leaves the task unfinished or faulted inside the
-                // callback rather than returning an error.
-                taskCompletionSource.SetResult(JsonConvert.DeserializeObject<T>(response.Content));
+                // The body is deserialized directly from response.Content; an empty body gives
+                // null, and a body that is not JSON faults the task with the deserializer's error.
+                try
+                {
+                    taskCompletionSource.SetResult(JsonConvert.DeserializeObject<T>(response.Content));
+                }
+                catch (Exception ex)
+                {
+                    taskCompletionSource.SetException(ex);
+                }
             });
             return taskCompletionSource.Task;
         }
@@ -85,7 +91,7 @@ namespace ElneRex.Services
             try
             {
                 HttpWebRequest httpRequest = (HttpWebRequest)HttpWebRequest.Create(new Uri(url));
-                HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse;
+                using HttpWebResponse httpResponse = httpRequest.GetResponse() as HttpWebResponse;
                 // The menu is carried in the "app_nav" response header as JSON, not in the body; a
                 // response without it falls through to null.
                 if (httpResponse.Headers.AllKeys.Contains("app_nav"))
