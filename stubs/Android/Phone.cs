@@ -72,13 +72,14 @@ namespace Android
 
         public void Tap(int tag) => Activity.ContentViews.OfType<SatelliteMenu.SatelliteMenuButton>().Single().Click(tag);
 
-        public RemoteMessage Push(string title, string body) => Deliver(new RemoteMessage(Guid.NewGuid().ToString("N"), new Dictionary<string, string>(), new RemoteMessage.Notification(title, body)));
+        public RemoteMessage Push(string title, string body) => Push(new Dictionary<string, string>(), new RemoteMessage.Notification(title, body));
 
         /// <summary>A push message that carries data and no notification.</summary>
-        public RemoteMessage Push(IDictionary<string, string> data) => Deliver(new RemoteMessage(Guid.NewGuid().ToString("N"), data, null));
+        public RemoteMessage Push(IDictionary<string, string> data) => Push(data, null);
 
-        RemoteMessage Deliver(RemoteMessage message)
+        RemoteMessage Push(IDictionary<string, string> data, RemoteMessage.Notification notification)
         {
+            var message = new RemoteMessage(Guid.NewGuid().ToString("N"), data, notification);
             Deliver<FirebaseMessagingService>("com.google.firebase.MESSAGING_EVENT", s => s.OnMessageReceived(message));
             return message;
         }
