@@ -31,7 +31,7 @@ namespace ElneRex.iOS.Renderers
             Activity activity = Context as Activity;
             // The button is added once, on the first layout that reports a change; later layouts
             // skip it so the view is not added twice.
-            if (!AddedMenu & changed)
+            if (!AddedMenu && changed)
             {
                 // Width and height are the page's right and bottom edges, with the button anchored
                 // to the bottom-left by the margins below.
@@ -56,7 +56,7 @@ namespace ElneRex.iOS.Renderers
                 List<SatelliteMenuButtonItem> menuItems = new List<SatelliteMenuButtonItem>();
 
                 //Add items in order
-                foreach (MenuItem link in ((IEnumerable <MenuItem>) App.WebWrapper1.MenuLinks.OrderByDescending(m => m.sort)))
+                foreach (MenuItem link in App.WebWrapper1.MenuLinks.OrderByDescending(m => m.sort))
                 {
                     // The sort value doubles as the item's tag, so the click handler finds the
                     // link by it; two links with the same sort make the click go to the first
