@@ -266,16 +266,7 @@ namespace ElneRex.Droid
         /// <returns></returns>
         public string GetStringData(string key)
         {
-            string TAG = null;
-            TAG = Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString(key, null);
-            if (TAG != null)
-            {
-                return TAG;
-            }
-            else
-            {
-                return null;
-            }
+            return Android.Preferences.PreferenceManager.GetDefaultSharedPreferences(Android.App.Application.Context).GetString(key, null);
         }
     }
 }
