@@ -17,8 +17,8 @@ using Xunit;
 namespace ElneRex.Tests
 {
     /// <summary>
-    /// Each job through the app as the stand-in phone starts it. Runs under stubs/slicestreet-net,
-    /// which points both Slice Street hosts at this machine.
+    /// The app's features, driven as the stand-in phone starts the app. Runs under
+    /// stubs/slicestreet-net, which points both Slice Street hosts at this machine.
     /// </summary>
     public class AppTests
     {
